@@ -117,7 +117,7 @@ namespace NetworkSimulation
 		public override object getData()
 		{
 			// Each value is the packet and timestamp list, not the bare packet.
-			return (ICollection)data_.Values;
+			return data_.Values;
 		}
 
 		/// <summary>
@@ -280,10 +280,9 @@ namespace NetworkSimulation
 		/// <param name="sender"></param>
 		private void setData(PacketPart pp, long timestamp, object sender)
 		{
-			FullDuplexLinkSegment item;
 			// This lock is the same one clockTick takes, so arriving data and tick forwarding
 			// never interleave on this segment.
-			lock(item = this)
+			lock(this)
 			{	
 				Neighbor n = this.getNeighborIncoming(sender);
 				ArrayList data2 = (ArrayList)data_[n];
