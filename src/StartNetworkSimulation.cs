@@ -12,8 +12,7 @@ namespace NetworkSimulation
 
         private static frmMain initializeMainForm()
         {
-            frmMain mainFrm = new frmMain();
-            return mainFrm;
+            return new frmMain();
         }
 
 
